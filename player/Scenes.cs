@@ -58,14 +58,15 @@ namespace Player
 
         static T Ui<T>(string name, GameObject parent = null) where T : Component => Ui(name, parent, typeof(T)).GetComponent<T>();
 
-        /// <summary>Every object field still empty gets a placeholder named after it.</summary>
+        /// <summary>Every engine object field still empty gets a placeholder named after it.</summary>
         static void FillFields(MonoBehaviour script)
         {
             foreach (var field in script.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance))
             {
                 if (field.GetValue(script) != null && !(field.GetValue(script) is UnityEngine.Object o && o == null)) continue;
                 if (field.FieldType == typeof(GameObject)) field.SetValue(script, Ui(field.Name));
-                else if (typeof(Component).IsAssignableFrom(field.FieldType))
+                // Engine and UI components only: the game's own scripts (MC) are set by the game itself.
+                else if (typeof(Component).IsAssignableFrom(field.FieldType) && field.FieldType.Namespace?.StartsWith("UnityEngine") == true)
                     field.SetValue(script, Ui(field.Name, null, field.FieldType).components.First(field.FieldType.IsInstanceOfType));
             }
         }

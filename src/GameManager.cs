@@ -518,7 +518,7 @@ public class GameManager : MonoBehaviour
         if (flag_For_AccelaratorDown == 1 && flag_For_Break == 0)
         {
 
-            if(COntinueAccelration_200_flag)
+            if(!COntinueAccelration_200_flag)
             {
                 // Held time resets in AccelaratorExit and BreakEnter, so it measures one unbroken
                 // press.
@@ -1591,6 +1591,14 @@ public class GameManager : MonoBehaviour
             l = (float)System.Math.Round(l, 2);
             level = level + l;
             PlayerPrefs.SetFloat("level", level);
+
+            TotalDistanceCoinText.text = ((int)totalDistance_int).ToString();
+            CloseOvertakeCoinText.text = totalCombo_int.ToString();
+            HighSpeedCoinText.text = Mathf.RoundToInt(FinalHighSpeed_int).ToString();
+            OppositeCoinText.text = Mathf.RoundToInt(oppo_coinn).ToString();
+            TotalCoinText.text = total_sum.ToString();
+            LevelTextOnGameover.text = ((int)level).ToString();
+            LevelFillImage.fillAmount = Mathf.Repeat(level, 1);
 
         }
 

@@ -36,11 +36,12 @@ public class MoveCar : MonoBehaviour
     public float TimeAttackTime = 60;
     public float TimeIncrease = 20;
 
-    private readonly Dictionary<GameObject, float> lastGap = new Dictionary<GameObject, float>();
+    private Dictionary<GameObject, float> lastGap;
 
     void Awake()
     {
         instance = this;
+        lastGap = new Dictionary<GameObject, float>();
     }
 
     void Start()
@@ -97,7 +98,7 @@ public class MoveCar : MonoBehaviour
                 Destroy(gm.TimeIncreseObj);
             }
             TimeAttackTime -= Time.deltaTime;
-            gm.TimeForTimeAttacText.text = Mathf.CeilToInt(Mathf.Clamp(TimeAttackTime, 0, TimeAttackTime)).ToString();
+            gm.TimeForTimeAttacText.text = Mathf.CeilToInt(System.Math.Max(TimeAttackTime, 0)).ToString();
             if (TimeAttackTime <= 0)
             {
                 gm.GameOver(0);

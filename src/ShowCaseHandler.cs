@@ -402,8 +402,18 @@ public class ShowCaseHandler : MonoBehaviour
 
         setHighScoreTextOnModeSelection();
 
-
+        StartCoroutine(WaitForShowIntertial());
 		
+        // A pick previews on the bike on show and may then be bought.
+        ColorPickeForBody.SetOnValueChangeCallback(delegate (Color picked)
+        {
+            for (int i = 0; i < AllBike[bikeIndex].BodyParts.Length; i++)
+            {
+                AllBike[bikeIndex].BodyParts[i].SendMessage("OnSetColor", picked, SendMessageOptions.DontRequireReceiver);
+            }
+            PurchaseColor_btn.interactable = true;
+        });
+
 
         // "Ads" 0 is the state in which every ad path in this class runs. The gift icon appears
         // only if an interstitial is already loaded.

@@ -8,7 +8,7 @@ namespace Tests
         [Fact]
         public void MainScreenOpensWithSavedLevelAndCoins()
         {
-            var game = new Game(g =>
+            var game = new Game(before: () =>
             {
                 PlayerPrefs.SetInt("Coin_", 1234);
                 PlayerPrefs.SetFloat("level", 3.75f);
