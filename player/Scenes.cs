@@ -190,6 +190,13 @@ namespace Player
                 RequireLevel = i < 2 ? 1 : 2 * i - 3,
             }).ToArray();
             FillFields(menu);
+            Hide(menu.Gift_Icon, menu.adImage.gameObject, menu.HUD_panel, menu.LoadingScreen, menu.IConad_1, menu.IConad_2);
+        }
+
+        /// <summary>Popups that a scene holds switched off until the script shows them.</summary>
+        static void Hide(params GameObject[] objects)
+        {
+            foreach (var g in objects) g.SetActive(false);
         }
 
         static void BuildRace()
@@ -245,6 +252,7 @@ namespace Player
             race.TimeIncreseObj = EngineLoop.Asset("TimePickup");
             race.ComboTextPrefab = EngineLoop.Asset("ComboText");
             FillFields(race);
+            Hide(race.LoadingScreen, race.BrokenGlass);
         }
     }
 }

@@ -27,6 +27,8 @@ namespace Tests
             EngineLoop.Reset();
             if (online) Online();
             before?.Invoke();
+            // A new process reads the saved control again.
+            Constant.Controle = PlayerPrefs.GetInt("Controle", 0);
             Opening = Session.Start();
         }
 
