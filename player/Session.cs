@@ -106,7 +106,7 @@ namespace Player
             return found ?? throw new ArgumentException(name + " has no " + typeof(T).Name);
         }
 
-        /// <summary>What the game logged, then each text, animation, visibility, image and button state that changed.</summary>
+        /// <summary>What the game logged, then each text, animation, visibility, image, button and paint that changed.</summary>
         string Report()
         {
             var text = new StringBuilder();
@@ -123,6 +123,7 @@ namespace Player
                         case Animator a: Show(text, a, g.name + " plays " + a.lastPlayed, a.lastPlayed != null); break;
                         case Image i: Show(text, i, g.name + " image " + i.sprite?.name + ", fill " + i.fillAmount.ToString("0.00"), false); break;
                         case Button b: Show(text, b, g.name + (b.interactable ? " interactable" : " not interactable"), false); break;
+                        case Renderer r when r.sharedMaterial != null: Show(text, r, g.name + " colour " + r.material.GetColor("_BaseColor"), false); break;
                     }
                 }
             }

@@ -55,8 +55,9 @@ public class MoveCar : MonoBehaviour
 
     void Update()
     {
+        // Only the car GameManager races (MC) drives; one spawned by CarSelection stands for the camera.
         GameManager gm = GameManager.instance;
-        if (gm == null || gm.presentstate != GameManager.PlayerStates.move)
+        if (gm == null || gm.MC != this || gm.presentstate != GameManager.PlayerStates.move)
         {
             return;
         }
