@@ -20,6 +20,10 @@ namespace Tests
             Assert.True(game.Race.TimeIncreseObj.scene.IsValid());
             Assert.True(game.Race.TimeForTimeAttacLable.activeSelf);
 
+            var body = game.Car.BodyParts[0].GetComponent<Renderer>().material;
+            Assert.Equal(Constant.BikeBodyColor, body.GetColor("_BaseColor"));
+            Assert.Same(Constant.GlovesSprite, game.Car.Gloves.material.mainTexture);
+
             Assert.Contains("CountDownText: 3", game.Run("ClickOnControll_Button ControllSelectionPanel"));
             Assert.Equal(1, PlayerPrefs.GetInt("Controle"));
             Assert.Contains("CountDownText: GO", game.Run("wait 3.1"));
@@ -48,6 +52,10 @@ namespace Tests
             Assert.Contains("DistnceText: KM 0.0", driving);
             // The KM shown agrees with the speed shown: about 60 km/h on average over 5 s.
             Assert.InRange(game.Race.totalDistance, 0.07f, 0.09f);
+            // The race camera follows the car at the bike's height and distance.
+            var camera = game.Race.camera1.transform.position;
+            Assert.Equal(game.Car.transform.position.z + 1 - 6, camera.z, 3);
+            Assert.Equal(2, camera.y, 3);
             game.Run("BreakEnter", "wait 1");
             Assert.Equal(20, game.Car.v);
             game.Run("BreakExit", "AccelaratorExit", "wait 1");
@@ -79,6 +87,11 @@ namespace Tests
             Assert.True(game.Car.v >= 100);
             Assert.True(game.Race.HighSpeed > 0.5f);
             Assert.True(game.Race.OppositeHighSpeed > 0.5f);
+            // Left of x = 0 traffic comes the other way.
+            game.TrafficAhead(-4.5f, 100);
+            float z = game.Car.TrafficCar[0].transform.position.z;
+            game.Run("wait 0.5");
+            Assert.True(game.Car.TrafficCar[0].transform.position.z < z);
         }
 
         [Fact]
