@@ -63,7 +63,7 @@ namespace Player
         {
             foreach (var field in script.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance))
             {
-                if (field.GetValue(script) != null && !(field.GetValue(script) is UnityEngine.Object o && o == null)) continue;
+                if (field.GetValue(script) != null) continue;
                 if (field.FieldType == typeof(GameObject)) field.SetValue(script, Ui(field.Name));
                 // Engine and UI components only: the game's own scripts (MC) are set by the game itself.
                 else if (typeof(Component).IsAssignableFrom(field.FieldType) && field.FieldType.Namespace?.StartsWith("UnityEngine") == true)

@@ -77,6 +77,5 @@ namespace UnityEngine
     {
         internal static System.Random state = new System.Random(1);
         public static int Range(int minInclusive, int maxExclusive) => maxExclusive <= minInclusive ? minInclusive : state.Next(minInclusive, maxExclusive);
-        public static float Range(float minInclusive, float maxInclusive) => minInclusive + (float)state.NextDouble() * (maxInclusive - minInclusive);
     }
 }
