@@ -103,7 +103,17 @@ namespace UnityEngine
         static IEnumerable<MonoBehaviour> Behaviours() =>
             SceneObjects().ToList().SelectMany(g => g.components.OfType<MonoBehaviour>().ToList());
 
-        static MethodInfo Lifecycle(object target, string name) => target.GetType().GetMethod(name, AnyInstance);
+        static readonly Dictionary<(Type, string), MethodInfo> lifecycle = new Dictionary<(Type, string), MethodInfo>();
+
+        // Looked up once a type: the frame loop asks for every behaviour every frame.
+        static MethodInfo Lifecycle(object target, string name)
+        {
+            var key = (target.GetType(), name);
+            if (!lifecycle.TryGetValue(key, out var m)) lifecycle[key] = m = key.Item1.GetMethod(name, AnyInstance);
+            return m;
+        }
+
+        static bool Runs(MonoBehaviour b) => b.enabled && b.gameObject.activeInHierarchy && !b.destroyed;
 
         static void Call(MonoBehaviour b, string name, params object[] args)
         {
@@ -156,18 +166,18 @@ namespace UnityEngine
 
             foreach (var b in Behaviours())
             {
-                if (!b.started && b.enabled && b.gameObject.activeInHierarchy && !b.destroyed)
+                if (!b.started && Runs(b))
                 {
                     b.started = true;
                     Call(b, "Start");
                 }
             }
             foreach (var b in Behaviours())
-                if (b.started && b.enabled && b.gameObject.activeInHierarchy && !b.destroyed) Call(b, "Update");
+                if (b.started && Runs(b)) Call(b, "Update");
             foreach (var c in coroutines.ToList())
                 if (!c.atEndOfFrame && Ready(c)) Step(c);
             foreach (var b in Behaviours())
-                if (b.started && b.enabled && b.gameObject.activeInHierarchy && !b.destroyed) Call(b, "LateUpdate");
+                if (b.started && Runs(b)) Call(b, "LateUpdate");
 
             inEndOfFrame = true;
             foreach (var c in coroutines.ToList())
