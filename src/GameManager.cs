@@ -1624,7 +1624,7 @@ public class GameManager : MonoBehaviour
 
             PlayerPrefs.SetInt("Coin_", cur_coin);
             float cur_level = PlayerPrefs.GetFloat("level", 1);
-            cur_level = cur_level - l;
+            cur_level = (float)System.Math.Round(cur_level - l, 2);
             PlayerPrefs.SetFloat("level", cur_level);
 
         }

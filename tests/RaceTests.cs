@@ -208,7 +208,8 @@ namespace Tests
         {
             using var game = new Game();
             game.Drive();
-            game.Run("AccelaratorEnter", "wait 10");
+            // 20 s gives l = 0.04, where (1 + l) - l in float is not 1.
+            game.Run("AccelaratorEnter", "wait 20");
             var paused = game.Run("ClickOnPauseBtn");
             Assert.Contains("PausePanel plays PopUpEnableAnim", paused);
             int credited = PlayerPrefs.GetInt("Coin_");
@@ -217,7 +218,7 @@ namespace Tests
             Assert.True(PlayerPrefs.GetFloat("level") > 1);
             game.Run("ClickOnResumeBtn");
             Assert.Equal(0, PlayerPrefs.GetInt("Coin_"));
-            Assert.Equal(1, PlayerPrefs.GetFloat("level"), 3);
+            Assert.Equal(1f, PlayerPrefs.GetFloat("level"));
             Assert.Contains("CountDownText: GO", game.Run("wait 3.1"));
             Assert.Equal(GameManager.PlayerStates.move, game.Race.presentstate);
         }
