@@ -445,6 +445,7 @@ public class GameManager : MonoBehaviour
     public void SetControllBtn()
     {
 
+        Controle_DropDown.GetComponent<Dropdown>().onValueChanged.RemoveAllListeners();
         // The value is set before the listener is added, so on the first call this does not run
         // DropdownValueChanged.
         Controle_DropDown.GetComponent<Dropdown>().value = Constant.Controle;
@@ -875,6 +876,7 @@ public class GameManager : MonoBehaviour
             if (pause_flag)
             {
                 pause_flag = false;
+                SetPlayerPrefabs_UnPausedMode();
                 PausePanel.GetComponent<Animator>().Play("PopUpDisableAnim", -1, 0);
                 ContinuePanleBack.GetComponent<Animator>().Play("BackImageFadeDisable", -1, 0);
             }
@@ -1589,7 +1591,7 @@ public class GameManager : MonoBehaviour
 
 
             l = (float)System.Math.Round(l, 2);
-            level = level + l;
+            level = (float)System.Math.Round(level + l, 2);
             PlayerPrefs.SetFloat("level", level);
 
             TotalDistanceCoinText.text = ((int)totalDistance_int).ToString();

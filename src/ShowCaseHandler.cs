@@ -317,6 +317,7 @@ public class ShowCaseHandler : MonoBehaviour
     public Image adImage;
     public int currentindex;
     public int z;
+    int skippedOfflineAds;
     public int selectPlay;
 
     public List<Sprite> Icon_ad_sprite = new List<Sprite>();
@@ -618,7 +619,11 @@ public class ShowCaseHandler : MonoBehaviour
 
             }
 
-            ShowOfflineAds();
+            if (++skippedOfflineAds < PlayerPrefs.GetInt("totalcount", 0))
+            {
+                ShowOfflineAds();
+            }
+            skippedOfflineAds = 0;
 
         }
 
@@ -3654,7 +3659,7 @@ public class ShowCaseHandler : MonoBehaviour
 
             obj.GetComponent<RectTransform>().anchoredPosition = new Vector2(obj.GetComponent<RectTransform>().anchoredPosition.x, obj.GetComponent<RectTransform>().anchoredPosition.y + (Time.deltaTime * 50));
 
-            if (SelectedEmoji.gameObject.transform.position.x >= 10)
+            if (obj.GetComponent<RectTransform>().anchoredPosition.y >= 10)
             {
                 obj.GetComponent<Text>().color = new Color32(118, 118, 118, 255);
 

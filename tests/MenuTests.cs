@@ -258,6 +258,8 @@ namespace Tests
             Assert.Equal(64, game.Menu.adImage.sprite.texture.width);
             Assert.Contains("open URL: https://example.com/offline0", game.Run("ClickonDownloadButton"));
             Assert.Contains("adImage hidden", game.Run("ClickonCloseOfflineAds"));
+            File.Delete(Path.Combine(Application.persistentDataPath, "texture0"));
+            Assert.DoesNotContain("adImage shown", game.Run("ShowOfflineAds"));
 
             System.Environment.SetEnvironmentVariable("PLAYER_INSTALLED_PACKAGES", "com.example.app1");
             Assert.Contains("IconAdsPrefab/label: App 0", game.Run("pause", "resume"));

@@ -127,7 +127,8 @@ namespace Tests
         [Fact]
         public void CrashShowsTheSummaryWithCoinsWhenNoVideoIsLoaded()
         {
-            using var game = new Game();
+            // 99 earlier runs of l = 0.01 summed in float; this run's 0.01 makes level 2.
+            using var game = new Game(before: () => PlayerPrefs.SetFloat("level", 1.989999f));
             game.Drive();
             game.Run("AccelaratorEnter", "wait 7");
             game.TrafficAhead(1.5f, 10);
@@ -139,6 +140,7 @@ namespace Tests
             Assert.Contains("CloseOvertakeText: 1", over);
             Assert.Contains("CloseOvertakeCoinText: 10", over);
             Assert.Contains("TotalCoinText: " + game.Race.total_sum, over);
+            Assert.Contains("LevelTextOnGameover: 2", over);
             Assert.Equal(game.Race.total_sum, PlayerPrefs.GetInt("Coin_"));
         }
 
@@ -221,6 +223,10 @@ namespace Tests
             Assert.Equal(1f, PlayerPrefs.GetFloat("level"));
             Assert.Contains("CountDownText: GO", game.Run("wait 3.1"));
             Assert.Equal(GameManager.PlayerStates.move, game.Race.presentstate);
+            // Game over while paused takes the pause credit back before crediting the run.
+            game.Run("ClickOnPauseBtn", "GameOver 0");
+            Assert.Equal(game.Race.total_sum, PlayerPrefs.GetInt("Coin_"));
+            Assert.Equal(1 + game.Race.l, PlayerPrefs.GetFloat("level"));
         }
 
         [Fact]
