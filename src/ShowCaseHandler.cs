@@ -1008,15 +1008,13 @@ public class ShowCaseHandler : MonoBehaviour
     public void SetMaxSpeedProgress(int index)
     {
 
-        float deff =  AllBike[index].Bike_MaxSpeed_Default/ LastBikeMaxSpeed;
+        float defaultFill =  AllBike[index].Bike_MaxSpeed_Default/ LastBikeMaxSpeed;
         // Reduces to Bike_MaxSpeed_Upgraded / LastBikeMaxSpeed.
-        float upgradeddd = ( deff)+
+        float upgradedFill = ( defaultFill)+
             ((AllBike[index].Bike_MaxSpeed_Upgraded - AllBike[index].Bike_MaxSpeed_Default) / LastBikeMaxSpeed);
 
-        float black_ = 1 - (deff+upgradeddd);
-
-        MaxSpeed_DefaultProgress_upgrade.fillAmount = deff;
-        MaxSpeed_UpdatedProgress_upgrade.fillAmount = upgradeddd;
+        MaxSpeed_DefaultProgress_upgrade.fillAmount = defaultFill;
+        MaxSpeed_UpdatedProgress_upgrade.fillAmount = upgradedFill;
 
         MaxSpeedText.text = AllBike[index].Bike_MaxSpeed_Upgraded.ToString();
         MaxSpeedText_upgrade.text = AllBike[index].Bike_MaxSpeed_Upgraded.ToString();
@@ -1049,17 +1047,15 @@ public class ShowCaseHandler : MonoBehaviour
     public void SetAccelarationProgress(int index)
     {
 
-        float deff = AllBike[index].Bike_Accelaration_Default / 100;
-        float upgradeddd = (deff) + 
+        float defaultFill = AllBike[index].Bike_Accelaration_Default / 100;
+        float upgradedFill = (defaultFill) + 
             ((AllBike[index].Bike_Accelaration_Upgraded - AllBike[index].Bike_Accelaration_Default) / 100);
 
 
-        float black_ = 1 - (deff + upgradeddd);
 
 
-
-        Accelaration_DefaultProgress_upgrade.fillAmount = deff;
-        Accelaration_UpdatedProgress_upgrade.fillAmount = upgradeddd;
+        Accelaration_DefaultProgress_upgrade.fillAmount = defaultFill;
+        Accelaration_UpdatedProgress_upgrade.fillAmount = upgradedFill;
 
         AccelarationText.text = (AllBike[index].Bike_Accelaration_Upgraded) + "%";
         AccelarationText_upgrade.text = (AllBike[index].Bike_Accelaration_Upgraded) + "%";
@@ -1093,15 +1089,13 @@ public class ShowCaseHandler : MonoBehaviour
     /// </summary>
     public void SetHandlingProgress(int index)
     {
-        float deff = AllBike[index].Bike_Handling_Default / 100;
-        float upgradeddd = (deff) + 
+        float defaultFill = AllBike[index].Bike_Handling_Default / 100;
+        float upgradedFill = (defaultFill) + 
             ((AllBike[index].Bike_Handling_Upgraded - AllBike[index].Bike_Handling_Default) / 100);
 
-        float black_ = 1 - (deff + upgradeddd);
 
-
-        Handling_DefaultProgress_upgrade.fillAmount = deff;
-        Handling_UpdatedProgress_upgrade.fillAmount = upgradeddd;
+        Handling_DefaultProgress_upgrade.fillAmount = defaultFill;
+        Handling_UpdatedProgress_upgrade.fillAmount = upgradedFill;
 
         HandlingText.text = (AllBike[index].Bike_Handling_Upgraded) + "%";
         HandlingText_upgrade.text = (AllBike[index].Bike_Handling_Upgraded) + "%";
@@ -1135,15 +1129,13 @@ public class ShowCaseHandler : MonoBehaviour
     /// </summary>
     public void SetBreakingProgress(int index)
     {
-        float deff = AllBike[index].Bike_Braking_Default / 100;
-        float upgradeddd = (deff) + 
+        float defaultFill = AllBike[index].Bike_Braking_Default / 100;
+        float upgradedFill = (defaultFill) + 
             ((AllBike[index].Bike_Braking_Upgraded - AllBike[index].Bike_Braking_Default) / 100);
 
-        float black_ = 1 - ( deff + upgradeddd);
 
-
-        Braking_DefaultProgress_upgrade.fillAmount = deff;
-        Braking_UpdatedProgress_upgrade.fillAmount = upgradeddd;
+        Braking_DefaultProgress_upgrade.fillAmount = defaultFill;
+        Braking_UpdatedProgress_upgrade.fillAmount = upgradedFill;
 
         BrakingText.text = (AllBike[index].Bike_Braking_Upgraded) + "%";
         BrakingText_upgrade.text = (AllBike[index].Bike_Braking_Upgraded) + "%";
