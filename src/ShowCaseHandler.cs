@@ -891,9 +891,7 @@ public class ShowCaseHandler : MonoBehaviour
         }
         else
         {
-            string s = str;  //the original string 
-
-            string[] parts = s.Split(' ');
+            string[] parts = str.Split(' ');
 
             float r = float.Parse(parts[0]);
             float g = float.Parse(parts[1]);
@@ -1832,8 +1830,7 @@ public class ShowCaseHandler : MonoBehaviour
                 flag_BodyColor = true;
 
                 ColorPickeForBody.transform.parent.gameObject.SetActive(false);
-                var m = new Material(AllBike[bikeIndex].BodyParts[0].GetComponent<Renderer>().sharedMaterial);
-                Color col = m.color;
+                Color col = AllBike[bikeIndex].BodyParts[0].GetComponent<Renderer>().sharedMaterial.color;
 
 
                 AllBike[bikeIndex].Default_BodyColor = col;
