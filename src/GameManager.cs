@@ -1395,7 +1395,7 @@ public class GameManager : MonoBehaviour
     /// Turns the back key off, stops race sounds and shows load progress as a percent, so 0.45
     /// reads "45%".
     /// </summary>
-    IEnumerator LoadALevel(int levelName)
+    IEnumerator LoadALevel(int buildIndex)
     {
         BackButtonEvent = delegate ()
         {
@@ -1405,7 +1405,7 @@ public class GameManager : MonoBehaviour
         SoundMAnager.instance.EngineSoundDisable();
         SoundMAnager.instance.skidSound_Aud.volume = 0;
         SoundMAnager.instance.BoostLoopSooundStop();
-        AsyncOperation async = Application.LoadLevelAsync(levelName);
+        AsyncOperation async = Application.LoadLevelAsync(buildIndex);
         while (!async.isDone)
         {
             LoadingText.text = (async.progress * 100).ToString("0") + "%";
@@ -1418,10 +1418,10 @@ public class GameManager : MonoBehaviour
     /// Unity passes true when the app goes to background, so this block runs when the app comes
     /// back. It re-checks the network for ads and opens the pause panel if the race was running.
     /// </summary>
-    void OnApplicationPause(bool hasFocus)
+    void OnApplicationPause(bool paused)
     {
 
-        if (!hasFocus)
+        if (!paused)
         {
             StartCoroutine(checkInternetConnection_For_Ads());
             switch (presentstate)

@@ -1844,9 +1844,9 @@ public class ShowCaseHandler : MonoBehaviour
 
     }
 
-    IEnumerator LoadALevel(int levelName)
+    IEnumerator LoadALevel(int buildIndex)
     {
-        async = SceneManager.LoadSceneAsync(levelName);
+        async = SceneManager.LoadSceneAsync(buildIndex);
 
 
 
@@ -2009,7 +2009,7 @@ public class ShowCaseHandler : MonoBehaviour
                     GoogleMobileAdsDemoScript.instance.RequestInterstitial();
                 }
 
-                StartCoroutine(waitForFacebookInterstitial());
+                StartCoroutine(waitForInterstitial());
             }
         }
         else
@@ -2025,7 +2025,7 @@ public class ShowCaseHandler : MonoBehaviour
 
     }
 
-    IEnumerator waitForFacebookInterstitial()
+    IEnumerator waitForInterstitial()
     {
         int failedCounter = 0;
 
@@ -3527,10 +3527,10 @@ public class ShowCaseHandler : MonoBehaviour
     /// Unity passes true when the app pauses, so this runs on resume. The icon ads are rebuilt,
     /// which checks again which apps are installed.
     /// </summary>
-    void OnApplicationPause(bool hasFocus)
+    void OnApplicationPause(bool paused)
     {
 
-        if (!hasFocus)
+        if (!paused)
         {
 
             print("UnpAuse............................................................................................................................");
