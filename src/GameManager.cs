@@ -995,9 +995,9 @@ public class GameManager : MonoBehaviour
         BrokenGlass.SetActive(false);
         FlagForClickNoThanks = true;
         // Counts continues across sessions under "ContinuGame".
-        int ttt = PlayerPrefs.GetInt("ContinuGame", 0);
-        ttt++;
-        PlayerPrefs.SetInt("ContinuGame", ttt);
+        int continueCount = PlayerPrefs.GetInt("ContinuGame", 0);
+        continueCount++;
+        PlayerPrefs.SetInt("ContinuGame", continueCount);
 
 
         OppositeHighSpeed = 0;

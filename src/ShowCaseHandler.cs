@@ -2150,13 +2150,13 @@ public class ShowCaseHandler : MonoBehaviour
 
                     // The count defaults to 1, counting the bike owned from the start. The first
                     // purchase stores 2, and achievements unlock at 3, 4 and 5 owned bikes.
-                    int value1 = PlayerPrefs.GetInt("TotalBikeBuy", 1);
+                    int totalBikeBuy = PlayerPrefs.GetInt("TotalBikeBuy", 1);
 
-                    value1 = value1 + 1;
+                    totalBikeBuy = totalBikeBuy + 1;
 
-                    PlayerPrefs.SetInt("TotalBikeBuy", value1);
+                    PlayerPrefs.SetInt("TotalBikeBuy", totalBikeBuy);
 
-                    switch (value1)
+                    switch (totalBikeBuy)
                     {
 
                         case 3:
@@ -3558,13 +3558,13 @@ public class ShowCaseHandler : MonoBehaviour
     /// </summary>
     public static bool IsAppInstalled(string bundleID)
     {
-        AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity");
-        AndroidJavaObject packClass = ca.Call<AndroidJavaObject>("getPackageManager");
+        AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+        AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager");
         AndroidJavaObject launchIntent = null;
         try
         {
-            launchIntent = packClass.Call<AndroidJavaObject>("getLaunchIntentForPackage", bundleID);
+            launchIntent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", bundleID);
         }
         catch (Exception e)
         {
